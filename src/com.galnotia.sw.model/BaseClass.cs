@@ -1,0 +1,7 @@
+using System;
+
+namespace com.galnotia.sw.model {
+    public class BaseClass {
+        public Guid Id { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+namespace com.galnotia.sw.model.core.data {
+    public enum ExpressionType {
+        GenericString
+    }
+}

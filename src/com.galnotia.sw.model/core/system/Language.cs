@@ -1,0 +1,4 @@
+namespace com.galnotia.sw.model.core.system {
+    public class Language : BaseClass {
+    }
+}

@@ -1,0 +1,4 @@
+namespace com.galnotia.sw.model.local.morpheus {
+    public class Directory : BaseClass {
+    }
+}
