@@ -89,6 +89,8 @@ namespace com.galnotia.sw.client.proxy.standard {
 
                     if(Data == null) {
                         HttpResponseMessage Result = await HttpClient.PostAsync(Url, null);
+
+                        if(Result.StatusCode != HttpStatusCode.OK) return default(TE);
                         string ResultContent = await Result.Content.ReadAsStringAsync();
 
                         return JsonConvert.DeserializeObject<TE>(ResultContent);
@@ -99,6 +101,8 @@ namespace com.galnotia.sw.client.proxy.standard {
                         StringContent.Headers.ContentType = new MediaTypeHeaderValue(MEDIA_TYPE_HEADER_JSON);
 
                         HttpResponseMessage Result = await HttpClient.PostAsync(Url, StringContent);
+
+                        if(Result.StatusCode != HttpStatusCode.OK) return default(TE);
                         string ResultContent = await Result.Content.ReadAsStringAsync();
 
                         return JsonConvert.DeserializeObject<TE>(ResultContent);
@@ -129,6 +133,8 @@ namespace com.galnotia.sw.client.proxy.standard {
 
 
                         HttpResponseMessage Result = await HttpClient.PostAsync(Url, MultipartFormDataContent);
+
+                        if(Result.StatusCode != HttpStatusCode.OK) return default(TE);
                         string ResultContent = await Result.Content.ReadAsStringAsync();
 
                         return JsonConvert.DeserializeObject<TE>(ResultContent);

@@ -84,6 +84,7 @@ namespace com.galnotia.sw.client.proxy.standard.tests {
             Assert.Equal("q2.txt", (await Dox.GetOneAsync(SessionId, Where(Filter + " && x.Size > 10"))).FileName);
             Assert.Null(await Dox.GetOneAsync(SessionId, Where(Filter + " && x.Size > 100")));
             Assert.Contains("q1.txt", ((JArray)await Dox.GetQueryAsync(SessionId, Where("FileName"))).Values<string>());
+            Assert.Null(await Dox.GetQueryAsync(SessionId, Where("Unknown")));
             Assert.Null(await Dox.GetAsync(SessionId, Where(" ")));
             Assert.Null(await Dox.GetAsync(SessionId, Where("x => x.Unknown == 1")));
         }
